@@ -192,6 +192,7 @@ public class Level : State
 		D.log( "Level Starts" );
 		
 		CountingPoints.instance.StartCounting();
+		GameManager.instance.IsCountStart = true;
 		// Spawning is enabled last, after buttons and counters are shown.
 		Obstacle.instance.isSpawn = true;
 	}
