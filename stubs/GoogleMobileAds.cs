@@ -36,15 +36,9 @@ namespace GoogleMobileAds.Api
 	{
 		public static string loadError;
 		public static readonly List<Ad> onScreen = new List<Ad>();
-		public readonly string unitId;
 		protected bool loaded;
 		public event EventHandler<EventArgs> AdLoaded, AdOpened, AdClosing, AdClosed, AdLeftApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
-
-		protected Ad(string unitId)
-		{
-			this.unitId = unitId;
-		}
 
 		public void LoadAd(AdRequest request)
 		{
@@ -82,7 +76,7 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView : Ad
 	{
-		public BannerView(string unitId, AdSize size, AdPosition position) : base(unitId) { }
+		public BannerView(string unitId, AdSize size, AdPosition position) { }
 
 		public void Show()
 		{
@@ -98,7 +92,7 @@ namespace GoogleMobileAds.Api
 
 	public class InterstitialAd : Ad
 	{
-		public InterstitialAd(string unitId) : base(unitId) { }
+		public InterstitialAd(string unitId) { }
 
 		public bool IsLoaded()
 		{

@@ -120,7 +120,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float gravityScale = 1, mass = 1, drag;
+		public float gravityScale = 1, drag;
 		public bool isKinematic;
 		private Vector2 _force;
 
@@ -133,7 +133,7 @@ namespace UnityEngine
 		{
 			if (!isKinematic)
 			{
-				velocity = (velocity + (Physics2D.gravity * gravityScale + _force / mass) * step) * (1 / (1 + drag * step));
+				velocity = (velocity + (Physics2D.gravity * gravityScale + _force) * step) * (1 / (1 + drag * step));
 				Vector3 from = transform.position;
 				Vector3 to = from + (Vector3)(velocity * step);
 				foreach (BoxCollider2D box in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider2D>()))
