@@ -28,6 +28,5 @@ public class Job
 		{
 			yield return coroutine.Current;
 		}
-		_running = false;
 	}
 }

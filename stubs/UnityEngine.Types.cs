@@ -136,7 +136,7 @@ namespace UnityEngine
 				velocity = (velocity + (Physics2D.gravity * gravityScale + _force) * step) * (1 / (1 + drag * step));
 				Vector3 from = transform.position;
 				Vector3 to = from + (Vector3)(velocity * step);
-				foreach (BoxCollider2D box in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider2D>()))
+				foreach (BoxCollider2D box in Engine.Active<BoxCollider2D>())
 				{
 					Vector3 centre = box.transform.position;
 					float top = centre.y + box.size.y / 2;
@@ -188,7 +188,7 @@ namespace UnityEngine
 		{
 			return new RaycastHit2D
 			{
-				collider = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider2D>()).FirstOrDefault(box =>
+				collider = Engine.Active<BoxCollider2D>().FirstOrDefault(box =>
 				{
 					Vector3 centre = box.transform.position;
 					return box.enabled && Math.Abs(origin.x - centre.x) <= box.size.x / 2 && Math.Abs(origin.y - centre.y) <= box.size.y / 2;
@@ -198,7 +198,7 @@ namespace UnityEngine
 
 		internal static void Step(float step)
 		{
-			foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Rigidbody2D>()).ToArray())
+			foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>().ToArray())
 				body.Step(step);
 		}
 	}

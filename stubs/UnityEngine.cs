@@ -28,7 +28,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
+			return Engine.Active<Component>().FirstOrDefault(type.IsInstanceOfType);
 		}
 
 		public override string ToString()
