@@ -126,9 +126,13 @@ public class AdManager : MonoBehaviour
 	
 	//----INTERSTITIAL----
 	public void RequestInterstitial(){
-		// Each call builds a new InterstitialAd, registers the handlers on it and replaces the
-		// previous reference.
+		// Each call destroys the previous InterstitialAd, builds a new one and registers the
+		// handlers on it.
 		string ADMOB_INTERSTITIAL_UNIT_ID = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+		
+		if (interstitial != null) {
+			interstitial.Destroy ();
+		}
 		
 		// Initialize an InterstitialAd.
 		interstitial = new InterstitialAd (ADMOB_INTERSTITIAL_UNIT_ID);

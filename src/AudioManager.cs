@@ -120,11 +120,13 @@ public class AudioManager : MonoBehaviour
         if (set)
         {
             audio.pitch = LOW_PITCH;
+            _sourceGameBGM.pitch = LOW_PITCH;
         }
 
         else
         {
             audio.pitch = 1f;
+            _sourceGameBGM.pitch = 1f;
         }
     }
 	

@@ -105,12 +105,11 @@ public class CountingPoints : MonoBehaviour
         {
             timer += Time.deltaTime;
 
-            // The timer resets to 0 instead of subtracting 0.1, so any overshoot is dropped. At 5
-            // fps each 0.2 s frame adds only one point.
+            // The overshoot is kept for the next tick, so the rate holds at any frame rate.
             if (timer >= 0.1)
             {
                 _points += CONSTANT_POINTS;
-                timer = 0f;
+                timer -= 0.1f;
             }
 
             _scoreText.text = _points.ToString();

@@ -129,13 +129,12 @@ public class GameManager : MonoBehaviour
 		
 		if( _eyeParticle != null )
 		{
-			// Plays while the game runs; the else branch also calls Stop every frame while it is
-			// already playing.
+			// Plays while the game runs, and stops while it does not.
 			if ( _isGameStart && !_eyeParticle.isPlaying )
 			{
 				_eyeParticle.Play( true );
 			} 
-			else
+			else if ( !_isGameStart )
 			{
 				_eyeParticle.Stop( true );
 			}
@@ -149,7 +148,7 @@ public class GameManager : MonoBehaviour
 			if( _timer >= 1.5f )
 			{		
 				_speed += .01f;
-					_timer = 0;
+					_timer -= 1.5f;
 			}
 		}
 		

@@ -18,7 +18,7 @@ public class HelpManager : MonoBehaviour {
 
 	/// <summary>
 	/// Flags are polled every frame, so a set flag reissues Play or Stop each frame until it is
-	/// cleared; for slow, teleport, shield and wisp, Stop wins when both are set.
+	/// cleared; for slow, teleport, shield, wisp and eyes, Stop wins when both are set.
 	/// </summary>
 	public bool startSlow, 
 					stopSlow, 
@@ -145,6 +145,12 @@ public class HelpManager : MonoBehaviour {
 		if (startEyes) {
 			foreach (Transform child in eyes.transform) {
 				child.GetComponent<ParticleSystem>().Play();
+			}
+		}
+
+		if (stopEyes) {
+			foreach (Transform child in eyes.transform) {
+				child.GetComponent<ParticleSystem>().Stop();
 			}
 		}
 	}

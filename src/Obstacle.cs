@@ -196,7 +196,7 @@ public class Obstacle : MonoBehaviour {
 	/// </summary>
 	/// <returns>The obstacle.</returns>
 	private Transform SpawnObstacle() {
-		var x = Random.Range(0, obstacles.Count-1);
+		var x = Random.Range(0, obstacles.Count);
 		usedObstacles.Add(obstacles.ElementAt(x));
 		obstacles.Remove(obstacles.ElementAt(x));
 		return usedObstacles.Last();
@@ -208,7 +208,7 @@ public class Obstacle : MonoBehaviour {
 	/// <returns>The trap.</returns>
 	private Transform SpawnTrap() {
         ShuffleTrapCounter();
-		var x = Random.Range(0, traps.Count-1);
+		var x = Random.Range(0, traps.Count);
 		usedTraps.Add(traps.ElementAt(x));
 		traps.Remove(traps.ElementAt(x));
         // Expects the trap collider on the first child; it is enabled on every spawn.

@@ -16,10 +16,9 @@ public class PlayerControlSript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unbinding happens only when this is called explicitly; until then the static events keep a
-	/// reference to this object.
+	/// The engine calls this as the object is destroyed, so the static events let go of it.
 	/// </summary>
-	public void Destroy()
+	public void OnDestroy()
 	{
 		// unBind the events
 		EventManager.OnMoveLeft -= MovingLeft;

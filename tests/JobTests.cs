@@ -48,6 +48,10 @@ public class JobTests : Host
 		Assert.Equal(7.5f, Get<Scroll>("Row1").speed.y, 3);
 		Assert.Equal("Hidden", Get<Animator>("Title").state);
 		Assert.True(GameManager.instance.IsGameStart);
+		ParticleSystem eyes = Get<ParticleSystem>("Eye Particles");
+		Assert.True(eyes.isPlaying);
+		Engine.Frame();
+		Assert.True(eyes.isPlaying);
 		Do("wait 3");
 		Assert.Null(GameObject.Find("bg_menu_layer01"));
 		Assert.NotNull(GameObject.Find("bg_menu_layer04"));
@@ -214,6 +218,8 @@ public class JobTests : Host
 		Assert.False(game);
 		Assert.True(GameManager.instance.stateIsHome());
 		Assert.True(Get<Button>("Home").interactable);
+		System.Delegate moves = (System.Delegate)typeof(EventManager).GetField("OnMoveLeft", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		Assert.Same(Get<PlayerControlSript>("Player"), Assert.Single(moves.GetInvocationList()).Target);
 	}
 
 	[Fact]
