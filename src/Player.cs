@@ -72,7 +72,7 @@ public class Player : MonoBehaviour {
 		if( GameManager.instance.IsGameStart ) {
 			// Slow motion is detected by exact equality with SlowFactor, so any other time scale
 			// restores normal animation speed and the game's gravity.
-			if( Time.timeScale == PowerupManager.instance.SlowFactor || Time.timeScale == PowerupManager.instance.SlowFactor) {
+			if( Time.timeScale == PowerupManager.instance.SlowFactor ) {
 				_anim.speed = 2;
 				rigidbody2D.gravityScale = slowGravityScale;
 			}else{
