@@ -356,8 +356,7 @@ public class Player : MonoBehaviour {
 		var values = System.Enum.GetValues( typeof( T ) );
 		// The int overload excludes its maximum, so every index from 0 to Length-1 can be picked;
 		// values without a branch in PlayerOnMenu do nothing.
-		var result = (T)values.GetValue( Random.Range( 0, values.Length ) );
-		return result;
+		return (T)values.GetValue( Random.Range( 0, values.Length ) );
 	}
 
 	/// <summary>
